@@ -101,13 +101,12 @@ namespace Connection_Scanner_V3._Modules.Scanner
             try
             {
                 string[] CA_Split;
-                // Lines must end with the platform newline. Text separated only by a bare line
-                // feed is read as one line.
-                foreach (string Scan_Item in LoadString.Split(Environment.NewLine))
+                // Lines end at CRLF or at a bare line feed, and empty lines are skipped.
+                foreach (string Scan_Item in LoadString.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     CA_Split = Scan_Item.Split('\t');
 
-                    // An empty line has one field, so it adds a row with empty options and type.
+                    // A line with only options has one field, so its type stays empty.
                     switch (CA_Split.Length)
                     {
                         case 1:
@@ -380,7 +379,8 @@ namespace Connection_Scanner_V3._Modules.Scanner
             SP_Address = PingString.Substring(PingString.IndexOf("Ping statistics for") + 20);
             SP_Address = SP_Address.Substring(0, SP_Address.IndexOf(":"));
 
-            SP_Loss = PingString.Substring(PingString.IndexOf("Lost = 0 (") + 10);
+            SP_Loss = PingString.Substring(PingString.IndexOf("Lost = ") + 7);
+            SP_Loss = SP_Loss.Substring(SP_Loss.IndexOf("(") + 1);
             SP_Loss = SP_Loss.Substring(0, SP_Loss.IndexOf(")"));
 
             return SP_Address + " | " + SP_Loss;
