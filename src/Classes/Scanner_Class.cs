@@ -26,7 +26,7 @@ namespace Connection_Scanner_V3.Classes
                 if (scan_DisplayName != value)
                 {
                     scan_DisplayName = value;
-                    OnPropertyChanged("scan_DisplayName");
+                    OnPropertyChanged("Scan_DisplayName");
                 }
             }
         }
@@ -40,7 +40,7 @@ namespace Connection_Scanner_V3.Classes
                 if (scan_Options != value)
                 {
                     scan_Options = value;
-                    OnPropertyChanged("scan_Options");
+                    OnPropertyChanged("Scan_Options");
                 }
             }
         }
@@ -54,7 +54,7 @@ namespace Connection_Scanner_V3.Classes
                 if (scan_Type != value)
                 {
                     scan_Type = value;
-                    OnPropertyChanged("scan_Type");
+                    OnPropertyChanged("Scan_Type");
                 }
             }
         }
@@ -72,7 +72,7 @@ namespace Connection_Scanner_V3.Classes
                 if (scan_Result != value)
                 {
                     scan_Result = value;
-                    OnPropertyChanged("scan_Result");
+                    OnPropertyChanged("Scan_Result");
                 }
             }
         }
@@ -86,7 +86,7 @@ namespace Connection_Scanner_V3.Classes
                 if (worker_Status != value)
                 {
                     worker_Status = value;
-                    OnPropertyChanged("worker_Status");
+                    OnPropertyChanged("Worker_Status");
                 }
             }
         }
@@ -100,7 +100,7 @@ namespace Connection_Scanner_V3.Classes
                 if (worker_Process != value)
                 {
                     worker_Process = value;
-                    OnPropertyChanged("worker_Process");
+                    OnPropertyChanged("Worker_Process");
                 }
             }
         }

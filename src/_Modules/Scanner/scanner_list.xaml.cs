@@ -3,6 +3,7 @@ using Microsoft.Win32;
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Threading;
 using System.Windows;
@@ -228,9 +229,9 @@ namespace Connection_Scanner_V3._Modules.Scanner
                 case "TELNET":
                     Worker_Scanner_Class.Worker_Status = "Running Telnet Module.";
                     // Options take the form "host:port". For example, "example.com:443" gives host
-                    // "example.com" and port "443".
+                    // "example.com" and port "443". Options with no colon give an empty port.
                     string? Scan_Options_IP = Worker_Scanner_Class.Scan_Options?.Split(":")[0];
-                    string? Scan_Options_Port = Worker_Scanner_Class.Scan_Options?.Split(":")[1];
+                    string? Scan_Options_Port = Worker_Scanner_Class.Scan_Options?.Split(":").ElementAtOrDefault(1);
                     // Both parts are wrapped as PowerShell literals, so characters in the options
                     // are read as text, not as script.
                     Get_ProcessOutput("powershell.exe", new[] { "-Command", "Test-NetConnection -ComputerName " + Quote_PowershellLiteral(Scan_Options_IP ?? "") + " -Port " + Quote_PowershellLiteral(Scan_Options_Port ?? "") }, ref Worker_Scanner_Class);
@@ -376,8 +377,14 @@ namespace Connection_Scanner_V3._Modules.Scanner
             string SP_Address = "";
             string SP_Loss = "";
 
+            // Output without the statistics block, such as for a host that cannot be found, is
+            // kept as it is.
+            if (PingString.IndexOf("Ping statistics for") < 0) { return PingString; }
+
+            // The address ends at the colon that ends its line, so an IPv6 address such as ::1 is
+            // kept whole.
             SP_Address = PingString.Substring(PingString.IndexOf("Ping statistics for") + 20);
-            SP_Address = SP_Address.Substring(0, SP_Address.IndexOf(":"));
+            SP_Address = SP_Address.Substring(0, SP_Address.IndexOf(":" + Environment.NewLine));
 
             SP_Loss = PingString.Substring(PingString.IndexOf("Lost = ") + 7);
             SP_Loss = SP_Loss.Substring(SP_Loss.IndexOf("(") + 1);
@@ -402,7 +409,9 @@ namespace Connection_Scanner_V3._Modules.Scanner
             }
 
             // Keeps only the TcpTestSucceeded line. Spaces are removed and the colon is re-padded,
-            // so "TcpTestSucceeded       : True" becomes "TcpTestSucceeded : True".
+            // so "TcpTestSucceeded       : True" becomes "TcpTestSucceeded : True". Output without
+            // that line, such as for a host that cannot be resolved, is kept as it is.
+            if (scan_Result.IndexOf("TcpTestSucceeded") < 0) { return scan_Result; }
             result = scan_Result.Substring(scan_Result.IndexOf("TcpTestSucceeded"));
             result = result.Substring(0, result.IndexOf(Environment.NewLine));
             result = result.Replace(" ", "") ?? "";
@@ -423,7 +432,8 @@ namespace Connection_Scanner_V3._Modules.Scanner
             {
                 // GetResponse throws for error statuses such as 404, so those rows show the
                 // exception message, not a status.
-                HttpWebResponse response = (HttpWebResponse)WebRequest.Create(URI).GetResponse();
+                // The response is disposed when the block ends, which frees its connection.
+                using HttpWebResponse response = (HttpWebResponse)WebRequest.Create(URI).GetResponse();
                 result = response.StatusCode.ToString() + " | " + response.StatusDescription;
             }
             catch (Exception ex)
