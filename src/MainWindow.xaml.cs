@@ -29,12 +29,11 @@ namespace Connection_Scanner_V3
 
 		private void about_form(object sender, RoutedEventArgs e)
 		{
-			var A = new About();
 			if (Common_Class.RootWindow == null)
 			{
 				return;
 			}
-			Common_Class.RootWindow.MainFrame.Navigate(A);
+			Common_Class.RootWindow.MainFrame.Navigate(new About());
 		}
 
 		private string getVersion()
