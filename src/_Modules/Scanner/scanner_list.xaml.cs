@@ -54,7 +54,7 @@ namespace Connection_Scanner_V3._Modules.Scanner
             OpenFileDialog Dialog = new OpenFileDialog();
 
             // Set the initial directory.
-            FileInfo FI = new FileInfo(Environment.ProcessPath != null ? Environment.ProcessPath.ToString() : Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments));
+            FileInfo FI = new FileInfo(Environment.ProcessPath != null ? Environment.ProcessPath : Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments));
             // DirectoryName drops the last path segment, so the dialog opens in the folder of the
             // running executable.
             Dialog.InitialDirectory = FI.DirectoryName;
@@ -206,7 +206,7 @@ namespace Connection_Scanner_V3._Modules.Scanner
             {
                 case "URI":
                     Worker_Scanner_Class.Worker_Status = "Running URI Module.";
-                    Worker_Scanner_Class.Scan_Result = "URI: " + TestURIConnectivity(Worker_Scanner_Class.Scan_Options!);
+                    Worker_Scanner_Class.Scan_Result = "URI: " + TestURIConnectivity(Worker_Scanner_Class.Scan_Options);
                     Worker_Scanner_Class.Worker_Status = "URI Module Complete.";
                     break;
                 case "PING":
@@ -216,7 +216,7 @@ namespace Connection_Scanner_V3._Modules.Scanner
                     Get_ProcessOutput("ping", new[] { Worker_Scanner_Class.Scan_Options ?? "", "-n", "4" }, ref Worker_Scanner_Class);
                     // Get_ProcessOutput has already written the raw output into Scan_Result, which
                     // is parsed here in place.
-                    Worker_Scanner_Class.Scan_Result = Parse_Ping(Worker_Scanner_Class.Scan_Result!);
+                    Worker_Scanner_Class.Scan_Result = Parse_Ping(Worker_Scanner_Class.Scan_Result);
                     Worker_Scanner_Class.Worker_Status = "Ping Module Finished.";
                     break;
                 case "TRACERT":
@@ -235,7 +235,7 @@ namespace Connection_Scanner_V3._Modules.Scanner
                     // Both parts are wrapped as PowerShell literals, so characters in the options
                     // are read as text, not as script.
                     Get_ProcessOutput("powershell.exe", new[] { "-Command", "Test-NetConnection -ComputerName " + Quote_PowershellLiteral(Scan_Options_IP ?? "") + " -Port " + Quote_PowershellLiteral(Scan_Options_Port ?? "") }, ref Worker_Scanner_Class);
-                    Worker_Scanner_Class.Scan_Result = Parse_Telnet(Worker_Scanner_Class.Scan_Result!);
+                    Worker_Scanner_Class.Scan_Result = Parse_Telnet(Worker_Scanner_Class.Scan_Result);
                     Worker_Scanner_Class.Worker_Status = "Telnet Module Finished.";
                     break;
                 case "COMMAND":
@@ -414,8 +414,8 @@ namespace Connection_Scanner_V3._Modules.Scanner
             if (scan_Result.IndexOf("TcpTestSucceeded") < 0) { return scan_Result; }
             result = scan_Result.Substring(scan_Result.IndexOf("TcpTestSucceeded"));
             result = result.Substring(0, result.IndexOf(Environment.NewLine));
-            result = result.Replace(" ", "") ?? "";
-            result = result.Replace(":", " : ") ?? "";
+            result = result.Replace(" ", "");
+            result = result.Replace(":", " : ");
             return result;
         }
 
